@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class FrameLimiter : MonoBehaviour
+{
+    void Awake()
+    {
+        QualitySettings.vSyncCount = 0;
+        Application.targetFrameRate = 30;
+    }
+}

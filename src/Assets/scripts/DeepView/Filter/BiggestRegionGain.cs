@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+using System.Linq;
+using cathedral;
+using UnityEngine;
+
+namespace DeepView.Filter
+{
+    public class BiggestRegionGain : Base
+    {
+        [SerializeField] private GameViewer gameViewer;
+        [SerializeField] private GameObject smallGain;
+        [SerializeField] private GameObject bigGain;
+
+        protected override void OnFilterSet()
+        {
+            gameViewer.SetGame(filter.filter.game, null);
+
+            var smallGainPositions = new HashSet<Position>();
+            var bigGainPositions = new HashSet<Position>();
+            foreach (var possibleTurn in ((ki.BiggestRegionGain) filter.filter).Gains)
+            {
+                if (((ki.BiggestRegionGain) filter.filter).BiggestGains.Contains(possibleTurn))
+                {
+                    for (var l = 0; l < 10; l++)
+                    {
+                        for (var t = 0; t < 10; t++)
+                        {
+                            if (filter.filter.game.getBoard().board[l, t] !=
+                                filter.filter.game.getCurrentPlayer().getOwned() &&
+                                possibleTurn.GetBoard(true).board[l, t] == filter.filter.game.getCurrentPlayer()
+                                    .getOwned())
+                            {
+                                bigGainPositions.Add(new Position(t, l));
+                            }
+                        }
+                    }
+                }
+                else
+                {
+                    for (var l = 0; l < 10; l++)
+                    {
+                        for (var t = 0; t < 10; t++)
+                        {
+                            if (filter.filter.game.getBoard().board[l, t] !=
+                                filter.filter.game.getCurrentPlayer().getOwned() &&
+                                possibleTurn.GetBoard(true).board[l, t] == filter.filter.game.getCurrentPlayer()
+                                    .getOwned())
+                            {
+                                smallGainPositions.Add(new Position(t, l));
+                            }
+                        }
+                    }
+                }
+            }
+
+            gameViewer.HighlightPositions(smallGainPositions.ToList(), smallGain);
+            gameViewer.HighlightPositions(bigGainPositions.ToList(), bigGain);
+
+            if (!filter.filter.incoming.Any())
+            {
+                explanation.StringReference.TableEntryReference = "NOTHING_TO_PLACE";
+            }
+            else if (!smallGainPositions.Any())
+            {
+                explanation.StringReference.TableEntryReference = "BIGGEST_REGION_GAIN_FILTER_NOTHING_TO_CLAIM";
+            }
+            else
+            {
+                explanation.StringReference.TableEntryReference = "BIGGEST_REGION_GAIN_FILTER_CLAIMING";
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Scripts.Localization
+{
+    public class ValueStorageTime : MonoBehaviour
+    {
+        public int time { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace ki.events
+{
+    public class Blue : KiEvent
+    {
+        #region Constructor
+
+        public Blue() : base(KiEventType.Blue)
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,13 @@
+namespace ki.events
+{
+    public class NewTurn : KiEvent
+    {
+        #region Constructor
+
+        public NewTurn() : base(KiEventType.NewTurn)
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,13 @@
+namespace ki.events
+{
+    public class Start : KiEvent
+    {
+        #region Construteor
+
+        public Start() : base(KiEventType.Start)
+        {
+        }
+
+        #endregion
+    }
+}
