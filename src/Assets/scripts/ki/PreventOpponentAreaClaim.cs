@@ -3,7 +3,6 @@ using System.Linq;
 using cathedral;
 using ki.events;
 using ki.helper;
-using UnityEngine.Assertions;
 
 namespace ki
 {

@@ -6,7 +6,7 @@ namespace cathedral {
 		/**
 		 * Retrieve the region color for a certain building color.
 		 */
-		public static Color getOwned(Color color) {
+		public static Color getOwned(this Color color) {
 			switch (color) {
 				case Color.Black:
 					return Color.Black_Owned;

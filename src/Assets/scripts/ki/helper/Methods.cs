@@ -1,6 +1,5 @@
 using cathedral;
 using ki.events;
-using UnityEngine.Assertions;
 
 namespace ki.helper
 {

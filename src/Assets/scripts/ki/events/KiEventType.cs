@@ -1,0 +1,18 @@
+namespace ki.events
+{
+    public enum KiEventType
+    {
+        Start,
+        End,
+        Interrupted,
+        NewTurn,
+        Blue,
+        BuildingId,
+        Placement,
+        Placements,
+        Regions,
+        Score,
+        Turns,
+        TurnsPrevented
+    }
+}

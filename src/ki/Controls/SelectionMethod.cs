@@ -1,0 +1,9 @@
+namespace ki
+{
+    public enum SelectionMethod
+    {
+        First,
+        Last,
+        Random
+    }
+}
