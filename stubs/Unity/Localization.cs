@@ -60,7 +60,7 @@ namespace UnityEngine.Localization
     [Serializable]
     public class LocalizedString : LocalizedReference
     {
-        public List<object> Arguments { get; set; } = new List<object>();
+        [field: SerializeField] public List<object> Arguments { get; set; } = new List<object>();
 
         /// <summary>The entry's text in the selected locale, its placeholders filled from the arguments.</summary>
         public string GetLocalizedString()

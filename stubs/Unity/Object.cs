@@ -539,7 +539,7 @@ namespace UnityEngine
     {
         internal static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
-            for (Type t = from.GetType(); t != typeof(Component) && t != typeof(Object); t = t.BaseType)
+            for (Type t = from.GetType(); t != null && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
             {
                 foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
@@ -577,8 +577,8 @@ namespace UnityEngine
                         newList.Add(CopyValue(item, map));
                     }
                     return newList;
-                case Events.UnityEventBase _:
-                    return Activator.CreateInstance(value.GetType());
+                case Events.UnityEventBase e:
+                    return e.CopyWith(o => map.TryGetValue(o, out var copy) ? copy : o);
             }
             Type type = value.GetType();
             if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false))

@@ -10,21 +10,38 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
+    /// <summary>
+    /// Listeners that are methods of Unity objects stand for the persistent listeners of a scene:
+    /// a copy of the event (Instantiate) keeps them, pointing at the copied objects.
+    /// </summary>
     public abstract class UnityEventBase
     {
+        internal readonly List<Delegate> listeners = new List<Delegate>();
+
+        public void RemoveAllListeners() => listeners.Clear();
+
+        internal UnityEventBase CopyWith(Func<Object, Object> map)
+        {
+            var copy = (UnityEventBase)Activator.CreateInstance(GetType());
+            foreach (var listener in listeners)
+            {
+                if (listener.Target is Object target)
+                {
+                    copy.listeners.Add(Delegate.CreateDelegate(listener.GetType(), map(target), listener.Method));
+                }
+            }
+            return copy;
+        }
     }
 
     public class UnityEvent : UnityEventBase
     {
-        private readonly List<UnityAction> listeners = new List<UnityAction>();
-
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
 
         public void Invoke()
         {
-            foreach (var listener in listeners.ToArray())
+            foreach (UnityAction listener in listeners.ToArray())
             {
                 listener();
             }
@@ -33,15 +50,12 @@ namespace UnityEngine.Events
 
     public class UnityEvent<T0> : UnityEventBase
     {
-        private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
         public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
 
         public void Invoke(T0 arg0)
         {
-            foreach (var listener in listeners.ToArray())
+            foreach (UnityAction<T0> listener in listeners.ToArray())
             {
                 listener(arg0);
             }
@@ -50,15 +64,12 @@ namespace UnityEngine.Events
 
     public class UnityEvent<T0, T1> : UnityEventBase
     {
-        private readonly List<UnityAction<T0, T1>> listeners = new List<UnityAction<T0, T1>>();
-
         public void AddListener(UnityAction<T0, T1> call) => listeners.Add(call);
         public void RemoveListener(UnityAction<T0, T1> call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
 
         public void Invoke(T0 arg0, T1 arg1)
         {
-            foreach (var listener in listeners.ToArray())
+            foreach (UnityAction<T0, T1> listener in listeners.ToArray())
             {
                 listener(arg0, arg1);
             }
@@ -260,12 +271,60 @@ namespace UnityEngine.UI.Extensions
 
 namespace UnityEngine.UI.Extensions.ReorderableList
 {
+    /// <summary>A list whose elements are dragged into other lists; a list that clones leaves its own element in place.</summary>
+    public class ReorderableList : MonoBehaviour
+    {
+        public class ReorderableListHandler : Events.UnityEvent<ReorderableListEventStruct>
+        {
+        }
+
+        public RectTransform ContentLayout;
+        public bool IsDraggable = true;
+        public bool IsDropable = true;
+        public bool CloneDraggedObject;
+
+        [field: SerializeField] public ReorderableListHandler OnElementAdded { get; set; } = new ReorderableListHandler();
+        [field: SerializeField] public ReorderableListHandler OnElementRemoved { get; set; } = new ReorderableListHandler();
+
+        /// <summary>
+        /// The user drops an element of another list (or of this one) on this list at the given index: it moves here,
+        /// or, when its list clones, a copy of it does.
+        /// </summary>
+        public void Drop(GameObject element, int index)
+        {
+            var from = element.transform.parent.GetComponentInParent<ReorderableList>();
+            if (!IsDropable || from == null || !from.IsDraggable)
+            {
+                return;
+            }
+            int fromIndex = element.transform.GetSiblingIndex();
+            bool clone = from.CloneDraggedObject && from != this;
+            GameObject dropped = clone ? Instantiate(element, ContentLayout) : element;
+            if (!clone)
+            {
+                dropped.transform.SetParent(ContentLayout, false);
+            }
+            dropped.transform.SetSiblingIndex(index);
+            var e = new ReorderableListEventStruct
+            {
+                DroppedObject = dropped, FromList = from, FromIndex = fromIndex, ToList = this, ToIndex = index, IsAClone = clone
+            };
+            if (from != this && !clone)
+            {
+                from.OnElementRemoved.Invoke(e);
+            }
+            OnElementAdded.Invoke(e);
+        }
+    }
+
     public struct ReorderableListEventStruct
     {
         public GameObject DroppedObject;
         public int FromIndex;
-        public int ToIndex;
+        public ReorderableList FromList;
         public bool IsAClone;
+        public int ToIndex;
+        public ReorderableList ToList;
     }
 }
 
@@ -276,6 +335,11 @@ namespace TMPro
         [UnityEngine.SerializeField] private float _fontSize = 36;
 
         [field: UnityEngine.SerializeField] public string text { get; set; } = "";
+
+        public void SetText(string sourceText)
+        {
+            text = sourceText;
+        }
         [field: UnityEngine.SerializeField] public bool enableAutoSizing { get; set; }
         [field: UnityEngine.SerializeField] public float fontSizeMin { get; set; } = 18;
         [field: UnityEngine.SerializeField] public float fontSizeMax { get; set; } = 72;

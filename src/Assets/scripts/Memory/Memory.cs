@@ -13,7 +13,7 @@ namespace Memory
 {
     public class Memory : MonoBehaviour, WinnerScreen.WinnerScreen.IWinnerListener
     {
-        public static readonly string DatabaseString = "Data Source=D:/Dropbox/work/projects/2020 - KI und co/ki/Kivi/Assets/StreamingAssets/kivis_memory.sqlite3";
+        public static readonly string DatabaseString = "Data Source=" + Application.streamingAssetsPath + "/kivis_memory.sqlite3";
         public static ConcurrentQueue<Game> GamesToSave { get; } = new ConcurrentQueue<Game>();
         
         [SerializeField] private WinnerScreen.WinnerScreen winnerScreen;
