@@ -52,7 +52,7 @@ namespace ki
                         break;
                 }
 
-                this.Placement = new Placement(x, y, direction, building);
+                this.Placement = new Placement(x, y, (Direction) ((int) direction % (int) building.turnable), building);
 
                 var copy = game.copy();
                 

@@ -35,14 +35,14 @@ namespace ki
             if (neutralToOwned)
             {
                 possibleTurns.Sort((t1, t2) =>
-                    ((game.getBoard().board[t1.placement.position.y, t1.placement.position.x] == Color.Blue) ? 0 : 1) -
-                    (game.getBoard().board[t2.placement.position.y, t2.placement.position.x] == Color.Blue ? 0 : 1));
+                    ((game.getBoard().board[t1.placement.position.y, t1.placement.position.x] == Color.None) ? 0 : 1) -
+                    (game.getBoard().board[t2.placement.position.y, t2.placement.position.x] == Color.None ? 0 : 1));
             }
             else
             {
                 possibleTurns.Sort((t1, t2) =>
-                    ((game.getBoard().board[t2.placement.position.y, t2.placement.position.x] == Color.Blue) ? 0 : 1) -
-                    (game.getBoard().board[t1.placement.position.y, t1.placement.position.x] == Color.Blue ? 0 : 1));
+                    ((game.getBoard().board[t2.placement.position.y, t2.placement.position.x] == Color.None) ? 0 : 1) -
+                    (game.getBoard().board[t1.placement.position.y, t1.placement.position.x] == Color.None ? 0 : 1));
             }
 
 
