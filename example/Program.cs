@@ -48,6 +48,15 @@ namespace Example
             Host.RunFrames(2);
         }
 
+        /// <summary>Presses the AI button and runs frames until Kivi's turn is taken.</summary>
+        public static void PressAiButton(GameController gameController)
+        {
+            int turns = gameController.GetGame().turns.Count;
+            GameObject.Find("AI Button").GetComponent<Button>().onClick.Invoke();
+            Host.RunUntil(() => !KiTurn.isRunning && gameController.GetGame().turns.Count > turns, 100000);
+            Host.RunFrames(2);
+        }
+
         /// <summary>Loads scene 0 and runs frames until the game is up and the loading scene is gone.</summary>
         public static GameController Start()
         {
@@ -85,14 +94,10 @@ namespace Example
             ChooseFilter("ON_FREE_TILE");
             ChooseFilter("HIGHEST_BUILDING_SCORE");
             ChooseFilter("BIGGEST_REGION_GAIN");
-            var aiButton = GameObject.Find("AI Button").GetComponent<Button>();
             var winnerFrame = GameObject.Find("Winner Screen").transform.Find("Winner Frame").gameObject;
             for (int n = 0; n < 60 && !winnerFrame.activeSelf; n++)
             {
-                int turns = gameController.GetGame().turns.Count;
-                aiButton.onClick.Invoke();
-                Host.RunUntil(() => !KiTurn.isRunning && gameController.GetGame().turns.Count > turns, 100000);
-                Host.RunFrames(2);
+                PressAiButton(gameController);
                 Print(gameController, "Kivi played " + gameController.GetGame().lastTurn().action);
             }
 
