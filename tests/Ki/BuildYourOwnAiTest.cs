@@ -20,7 +20,7 @@ namespace Kivi.Tests.Ki
         private static PointerEventData Pointer() => new PointerEventData(EventSystem.current);
 
         /// <summary>Holds the pointer on a chosen filter until its settings open.</summary>
-        private static Transform OpenSettings(string key, string frame)
+        internal static Transform OpenSettings(string key, string frame)
         {
             var item = Chosen(key);
             item.OnPointerDown(Pointer());
@@ -32,7 +32,7 @@ namespace Kivi.Tests.Ki
             return settings;
         }
 
-        private static void Press(Transform frame, string button) => frame.Find(button).GetComponent<Button>().onClick.Invoke();
+        internal static void Press(Transform frame, string button) => frame.Find(button).GetComponent<Button>().onClick.Invoke();
 
         [Fact]
         public void ADroppedFilterGetsItsOwnFilterInTheChainAndTheClueShowsOnlyWhileTheSelectionIsEmpty()
