@@ -52,19 +52,13 @@ namespace UnityEngine
             pressedKey = key;
         }
 
-        /// <summary>Forgets every object, scene and time: a fresh start.</summary>
+        /// <summary>Destroys every object and forgets every scene and the time: a fresh start.</summary>
         public static void Reset()
         {
-            foreach (var o in objects.ToList())
-            {
-                o.destroyed = true;
-                foreach (var c in o.components)
-                {
-                    c.destroyed = true;
-                }
-            }
-            objects.Clear();
             destroyQueue.Clear();
+            destroyQueue.AddRange(objects.Where(o => o.transform.parent == null));
+            DestroyPending();
+            objects.Clear();
             scenes.Clear();
             SceneManager.Reset();
             Time.Reset();
