@@ -10,7 +10,7 @@ namespace Kivi.Tests.Ki
     /// <summary>Each filter's rule, on games played through cathedral.Game.</summary>
     public class FilterRulesTest
     {
-        private static cathedral.Game Play(params (int x, int y, int id)[] placements)
+        internal static cathedral.Game Play(params (int x, int y, int id)[] placements)
         {
             var game = new cathedral.Game();
             foreach (var (x, y, id) in placements)
@@ -29,7 +29,7 @@ namespace Kivi.Tests.Ki
         private static int Score(PossibleTurn turn) => turn.placement.building.score();
 
         // Black to move; White can close the top left corner with a stable at (0, 2).
-        private static cathedral.Game WhiteThreatensTheCorner(bool blackInTheCorner) =>
+        internal static cathedral.Game WhiteThreatensTheCorner(bool blackInTheCorner) =>
             Play((6, 6, 23), blackInTheCorner ? (0, 0, 1) : (8, 3, 1), (2, 1, 15), (2, 6, 6), (9, 9, 12));
 
         [Fact]

@@ -60,7 +60,7 @@ namespace DeepView.Filter
             {
                 explanation.StringReference.TableEntryReference = "NOTHING_TO_PLACE";
             }
-            else if (!smallGainPositions.Any())
+            else if (!bigGainPositions.Any())
             {
                 explanation.StringReference.TableEntryReference = "BIGGEST_REGION_GAIN_FILTER_NOTHING_TO_CLAIM";
             }
