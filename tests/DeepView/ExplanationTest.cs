@@ -130,5 +130,31 @@ namespace Kivi.Tests.Views
             Assert.Equal("DO_I_KNOW_IT_FILTER_ALL", Explain<global::DeepView.Filter.Generic>("DO_I_KNOW_IT", new DoIKnowIt(), game, new List<PossibleTurn>()));
             Assert.Equal("DO_I_KNOW_IT_FILTER_NONE", Explain<global::DeepView.Filter.Generic>("DO_I_KNOW_IT", new DoIKnowIt(), game));
         }
+
+        [Fact]
+        public void TheTurnsInAndOutAreBrowsedAndABuildingClickShowsItsSafePositions()
+        {
+            Program.Start();
+            var game = WhiteThreatensTheCorner(false);
+            var filter = new PlaceOnSavePosition();
+            Explain<global::DeepView.Filter.PlaceOnSavePosition>("PLACE_ON_SAVE_POSITION", filter, game);
+
+            var data = shown.GetComponentsInChildren<Scripts.Localization.ValueStorageTurnData>()[0];
+            var items = shown.Find("start/turns/turnList").GetComponentsInChildren<TurnExplorerItem>();
+            Assert.Equal(15, items.Length);
+            Assert.Equal(0, data.turnNumber);
+            items[3].Button();
+            var turn = filter.incoming[3].placement;
+            Assert.Equal((3, turn.position.x, turn.position.y), (data.turnNumber, data.x, data.y));
+            Assert.Equal(("Black", "BUILD_" + turn.building.name.ToUpperInvariant()), (data.color, "BUILD_" + data.building.ToUpperInvariant()));
+            Assert.Equal(3, shown.Find("start").GetComponentsInChildren<TurnExplorer3DView>()[0].GetCurrentTurnNumber());
+
+            var tavern = shown.GetComponentsInChildren<global::DeepView.Tools.BuildingSelector>().First(b => b.Id == 1);
+            tavern.SendMessage("OnMouseDown");
+            Host.RunFrame();
+            var safe = filter.outgoing.Where(t => t.placement.building.id == 1).Select(t => t.placement.position).Distinct().Count();
+            Assert.Equal(safe, shown.Find("gameViewer/placedBuildings").Cast<Transform>().Count(t => t.name == "savePosition(Clone)"));
+            Assert.True(safe > 0);
+        }
     }
 }
