@@ -11,6 +11,7 @@ namespace Audio
 
         private void Awake()
         {
+            DontDestroyOnLoad(gameObject);
             instance = this;
         }
 
