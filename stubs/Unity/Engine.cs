@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
         public static float deltaTime => Host.Step;
-        public static float fixedDeltaTime => Host.Step;
 
         internal static void Advance()
         {
@@ -109,7 +108,6 @@ namespace UnityEngine
         public static ILogger unityLogger { get; } = new Logger();
 
         public static void Log(object message) => Console.Error.WriteLine(message);
-        public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
         public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);
     }
@@ -117,7 +115,6 @@ namespace UnityEngine
     public static class Application
     {
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying => true;
         public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Kivi_Data");
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
 

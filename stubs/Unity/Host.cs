@@ -133,7 +133,6 @@ namespace UnityEngine
                 }
                 mb.coroutines.RemoveAll(c => c.done);
             }
-            Call("LateUpdate");
             Event.current = pressedKey.HasValue ? Event.KeyboardEvent(pressedKey.Value.ToString()) : new Event();
             pressedKey = null;
             Call("OnGUI");

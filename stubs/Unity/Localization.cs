@@ -27,17 +27,8 @@ namespace UnityEngine.Localization.Tables
 
 namespace UnityEngine.Localization
 {
-    public struct LocaleIdentifier
-    {
-        public string Code { get; set; }
-    }
-
     public class Locale : ScriptableObject
     {
-        public LocaleIdentifier Identifier { get; set; }
-        public string LocaleName { get; set; }
-
-        public override string ToString() => LocaleName;
     }
 
     public abstract class LocalizedReference
@@ -121,13 +112,7 @@ namespace UnityEngine.Localization
             var rows = Parse(File.ReadAllText(path));
             foreach (var column in rows[0].Skip(1))
             {
-                // A header such as "English (en)".
-                var match = Regex.Match(column, @"^(.*)\((\w+)\)\s*$");
-                locales.Add(new Locale
-                {
-                    LocaleName = column,
-                    Identifier = new LocaleIdentifier { Code = match.Success ? match.Groups[2].Value : column }
-                });
+                locales.Add(new Locale { name = column });
             }
             foreach (var row in rows.Skip(1).Where(r => r.Count > 0 && r[0] != ""))
             {
@@ -275,24 +260,9 @@ namespace UnityEngine.Localization.Components
         }
     }
 
-    public class UnityEventSprite : UnityEvent<Sprite>
-    {
-    }
-
+    /// <summary>The sprite of a table entry: art is a blank placeholder, so only the entry is kept.</summary>
     public class LocalizeSpriteEvent : LocalizedMonoBehaviour
     {
         [field: SerializeField] public LocalizedSprite AssetReference { get; set; } = new LocalizedSprite();
-
-        [field: SerializeField] public UnityEventSprite OnUpdateAsset { get; set; } = new UnityEventSprite();
-
-        private void OnEnable()
-        {
-            AssetReference.changed = () => OnUpdateAsset.Invoke(new Sprite { name = AssetReference.TableEntryReference });
-        }
-
-        private void OnDisable()
-        {
-            AssetReference.changed = null;
-        }
     }
 }

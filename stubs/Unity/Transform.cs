@@ -5,12 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World,
-        Self
-    }
-
     public class Transform : Component, IEnumerable
     {
         private Transform _parent;
@@ -81,11 +75,6 @@ namespace UnityEngine
             _parent.children.Insert(Mathf.Clamp(index, 0, _parent.children.Count), this);
         }
 
-        public int GetSiblingIndex()
-        {
-            return _parent == null ? 0 : _parent.children.IndexOf(this);
-        }
-
         public Transform Find(string n)
         {
             Transform current = this;
@@ -152,21 +141,14 @@ namespace UnityEngine
             return rotation * direction;
         }
 
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
+        public void Translate(Vector3 translation)
         {
-            position += relativeTo == Space.Self ? rotation * translation : translation;
+            position += rotation * translation;
         }
 
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
+        public void Rotate(Vector3 eulers)
         {
-            if (relativeTo == Space.Self)
-            {
-                localRotation = localRotation * Quaternion.Euler(eulers);
-            }
-            else
-            {
-                rotation = Quaternion.Euler(eulers) * rotation;
-            }
+            localRotation = localRotation * Quaternion.Euler(eulers);
         }
 
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
@@ -184,8 +166,6 @@ namespace UnityEngine
         public Vector2 offsetMax { get; set; }
         public Vector2 sizeDelta { get; set; }
         public Vector2 anchorMin { get; set; }
-        public Vector2 anchorMax { get; set; }
-        public Vector2 anchoredPosition { get; set; }
 
         internal override void CopyValuesTo(Transform other)
         {
@@ -197,8 +177,6 @@ namespace UnityEngine
                 r.offsetMax = offsetMax;
                 r.sizeDelta = sizeDelta;
                 r.anchorMin = anchorMin;
-                r.anchorMax = anchorMax;
-                r.anchoredPosition = anchoredPosition;
             }
         }
     }

@@ -37,7 +37,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
 
         public void Invoke()
         {
@@ -51,7 +50,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
 
         public void Invoke(T0 arg0)
         {
@@ -65,7 +63,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => listeners.Remove(call);
 
         public void Invoke(T0 arg0, T1 arg1)
         {
@@ -221,7 +218,6 @@ namespace UnityEngine.Tilemaps
 
         public void SetTile(Vector3Int position, TileBase tile) => tiles[(position.x, position.y, position.z)] = tile;
 
-        public TileBase GetTile(Vector3Int position) => tiles.TryGetValue((position.x, position.y, position.z), out var tile) ? tile : null;
     }
 }
 
@@ -279,7 +275,6 @@ namespace UnityEngine.UI.Extensions.ReorderableList
         }
 
         public RectTransform ContentLayout;
-        public bool IsDraggable = true;
         public bool IsDropable = true;
         public bool CloneDraggedObject;
 
@@ -293,11 +288,10 @@ namespace UnityEngine.UI.Extensions.ReorderableList
         public void Drop(GameObject element, int index)
         {
             var from = element.transform.parent.GetComponentInParent<ReorderableList>();
-            if (!IsDropable || from == null || !from.IsDraggable)
+            if (!IsDropable || from == null)
             {
                 return;
             }
-            int fromIndex = element.transform.GetSiblingIndex();
             bool clone = from.CloneDraggedObject && from != this;
             GameObject dropped = clone ? Instantiate(element, ContentLayout) : element;
             if (!clone)
@@ -305,10 +299,7 @@ namespace UnityEngine.UI.Extensions.ReorderableList
                 dropped.transform.SetParent(ContentLayout, false);
             }
             dropped.transform.SetSiblingIndex(index);
-            var e = new ReorderableListEventStruct
-            {
-                DroppedObject = dropped, FromList = from, FromIndex = fromIndex, ToList = this, ToIndex = index, IsAClone = clone
-            };
+            var e = new ReorderableListEventStruct { DroppedObject = dropped, IsAClone = clone };
             if (from != this && !clone)
             {
                 from.OnElementRemoved.Invoke(e);
@@ -320,11 +311,7 @@ namespace UnityEngine.UI.Extensions.ReorderableList
     public struct ReorderableListEventStruct
     {
         public GameObject DroppedObject;
-        public int FromIndex;
-        public ReorderableList FromList;
         public bool IsAClone;
-        public int ToIndex;
-        public ReorderableList ToList;
     }
 }
 
