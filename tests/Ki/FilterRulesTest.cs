@@ -20,9 +20,9 @@ namespace Kivi.Tests.Ki
             return game;
         }
 
-        private static List<PossibleTurn> Run(Filter filter, cathedral.Game game)
+        private static List<PossibleTurn> Run(Filter filter, cathedral.Game game, List<PossibleTurn> incoming = null)
         {
-            filter.execute(game, PossibleTurns.getTurnsFor(game));
+            filter.execute(game, incoming ?? PossibleTurns.getTurnsFor(game));
             return filter.outgoing;
         }
 
@@ -156,8 +156,8 @@ namespace Kivi.Tests.Ki
         {
             var game = Play((6, 6, 23), (2, 1, 4), (9, 9, 12), (0, 2, 2), (8, 9, 12));
             var incoming = PossibleTurns.getTurnsFor(game);
-            Assert.Equal(incoming.Take(3), Run(new SelectFirstX(3), game));
-            Assert.Equal(incoming.Skip(incoming.Count - 3), Run(new SelectLastX(3), game));
+            Assert.Equal(incoming.Take(3), Run(new SelectFirstX(3), game, incoming));
+            Assert.Equal(incoming.Skip(incoming.Count - 3), Run(new SelectLastX(3), game, incoming));
 
             var byScore = Run(new SortByScore(), game).Select(Score).ToList();
             Assert.Equal(byScore.OrderByDescending(s => s), byScore);
@@ -177,7 +177,8 @@ namespace Kivi.Tests.Ki
             Assert.Equal(colors.Count(c => c == Color.None), colors.TakeWhile(c => c == Color.None).Count());
 
             var first = new cathedral.Game();
-            Assert.Equal(PossibleTurns.getTurnsFor(first), Run(new SortByScore(), first));
+            var firstTurns = PossibleTurns.getTurnsFor(first);
+            Assert.Equal(firstTurns, Run(new SortByScore(), first, firstTurns));
         }
 
         [Fact]

@@ -105,6 +105,9 @@ namespace Kivi.Tests.Menus
             Assert.True(gameController == null);
             var reloaded = Camera.main.GetComponent<GameController>();
             Assert.Single(reloaded.GetGame().turns);
+            reloaded.takeTurn(new cathedral.Placement(4, 4, cathedral.Direction._0, cathedral.Building.GetBuilding(23)));
+            Host.RunFrames(2);
+            Assert.True(GameObject.Find("Buildings").transform.Find("Cathedral").GetComponent<BuildingManager>().IsPlaced());
             Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
             Assert.NotNull(GameObject.Find("Audio"));
 

@@ -85,6 +85,7 @@ namespace ki
             filterThread = new Thread(runFilter);
             filterThread.IsBackground = true;
             filterThread.Name = name;
+            resultTurns = new List<PossibleTurn>();
             running = true;
             filterThread.Start();
             alertAllListenersAboutNewEvent(new Start());

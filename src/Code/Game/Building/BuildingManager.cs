@@ -290,4 +290,10 @@ public class BuildingManager: MonoBehaviour
     {
         return placed;
     } 
+
+    private void OnDestroy()
+    {
+        RemoveFromPlacedThings(buildingPlacement);
+        ALLBUILDINGS.Remove(this);
+    }
 }
