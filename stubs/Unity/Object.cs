@@ -252,11 +252,6 @@ namespace UnityEngine
             return default;
         }
 
-        public Component GetComponent(Type type)
-        {
-            return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
-        }
-
         public T GetComponentInParent<T>()
         {
             return transform.GetComponentInParent<T>();
@@ -345,11 +340,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return gameObject.GetComponent(type);
         }
 
         public T GetComponentInParent<T>()
@@ -501,11 +491,6 @@ namespace UnityEngine
                 }
                 return method;
             }
-        }
-
-        internal static bool Has(Component c, string name)
-        {
-            return Find(c.GetType(), name) != null;
         }
 
         internal static void Call(Component c, string name)
