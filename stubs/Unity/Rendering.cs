@@ -54,16 +54,6 @@ namespace UnityEngine
     {
         [field: SerializeField] public Color color { get; set; } = Color.white;
 
-        public Material()
-        {
-        }
-
-        public Material(Material source)
-        {
-            name = source.name;
-            color = source.color;
-        }
-
         public void Lerp(Material start, Material end, float t)
         {
             color = Color.Lerp(start.color, end.color, t);
@@ -72,17 +62,8 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        [SerializeField] private Material _material;
-
         [field: SerializeField] public bool isVisible { get; set; } = true;
-        public bool enabled { get; set; } = true;
-        [field: SerializeField] public Material sharedMaterial { get; set; }
-
-        public Material material
-        {
-            get => _material ?? (sharedMaterial != null ? _material = new Material(sharedMaterial) : null);
-            set => _material = value;
-        }
+        [field: SerializeField] public Material material { get; set; }
     }
 
     public class MeshRenderer : Renderer
@@ -134,18 +115,11 @@ namespace UnityEngine
         /// <summary>What this source played, in order (what a listener would have heard).</summary>
         public List<AudioClip> played { get; } = new List<AudioClip>();
 
-        [field: SerializeField] public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
-
         public void PlayOneShot(AudioClip clip)
         {
             played.Add(clip);
         }
 
-        public void Play()
-        {
-            played.Add(clip);
-        }
     }
 }
 
