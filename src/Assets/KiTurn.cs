@@ -171,7 +171,7 @@ public class KiTurn : MonoBehaviour
         }
         else
         {
-            UnityToolbag.Dispatcher.InvokeAsync(() => gameController.forfeitTurn(true));
+            UnityToolbag.Dispatcher.InvokeAsync(() => { gameController.forfeitTurn(true); EnableDeepview(true); });
             isRunning = false;
         }
     }

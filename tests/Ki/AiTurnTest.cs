@@ -1,4 +1,7 @@
+using System.Linq;
+using cathedral;
 using Example;
+using ki.helper;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -51,6 +54,28 @@ namespace Kivi.Tests.Ki
             Assert.Null(gameController.GetGame().lastTurn().action);
             Assert.Equal(cathedral.Color.Black, gameController.GetGame().getCurrentPlayer());
             Assert.False(KiTurn.isRunning);
+            Assert.True(GameObject.Find("Deep View Button").GetComponent<Button>().interactable);
+        }
+
+        [Fact]
+        public void AfterItsOwnCaptureAPlayersPossibleTurnsAreThoseTheGameAccepts()
+        {
+            var game = new cathedral.Game();
+            foreach (var (x, y, id) in new[] { (6, 6, 23), (2, 1, 4), (0, 0, 12), (5, 0, 1), (9, 9, 12) })
+            {
+                Assert.True(game.takeTurn(new Placement(x, y, Direction._0, Building.GetBuilding(id))));
+            }
+            PossibleTurns.getTurnsFor(game);
+            Assert.True(game.takeTurn(new Placement(0, 2, Direction._0, Building.GetBuilding(2))));
+            Assert.DoesNotContain(game.getBoard().placedBuildings, p => p.building.id == 12 && p.position.x == 0);
+            Assert.True(game.takeTurn(new Placement(8, 0, Direction._0, Building.GetBuilding(12))));
+
+            var all = game.getPlacableBuildings(cathedral.Color.Black).SelectMany(building =>
+                from y in Enumerable.Range(0, 10) from x in Enumerable.Range(0, 10) from d in Enumerable.Range(0, (int)building.turnable)
+                select new Placement(x, y, (Direction)d, building)).ToList();
+            var accepted = all.Where(placement => game.copy().takeTurn(placement)).ToList();
+            Assert.Contains(accepted, p => p.position.x == 0 && p.position.y == 0);
+            Assert.Equal(accepted, PossibleTurns.getTurnsFor(game).Select(turn => turn.placement).OrderBy(all.IndexOf));
         }
     }
 }

@@ -192,8 +192,7 @@ namespace ki.helper
                         .GetRepresentation()) &&
                     allPossibleTurnsForBoard[game.turns[lastBoardForPlacementOfPlayer].board.GetRepresentation()]
                         .ContainsKey(player) &&
-                    game.turns[game.turns.LastIndex()].board.NumberOfPlacementsByColor(player) ==
-                    game.turns[game.turns.LastIndex() - 1].board.NumberOfPlacementsByColor(player))
+                    game.turns[lastBoardForPlacementOfPlayer].board.placedBuildings.All(game.lastTurn().board.placedBuildings.Contains))
                 {
                     foreach (Building placeableBuilding in placeableBuildings)
                     {
