@@ -84,7 +84,9 @@ namespace Example
             commands.AddComponent<ApplicationCommands>();
             var fullscreen = Make("Fullscreen Text", commands.transform);
             var fullscreenText = fullscreen.AddComponent<TextMeshProUGUI>();
-            fullscreen.AddComponent<LocalizeStringEvent>().OnUpdateString.AddListener(fullscreenText.SetText);
+            var fullscreenLocalized = fullscreen.AddComponent<LocalizeStringEvent>();
+            fullscreenLocalized.OnUpdateString.AddListener(fullscreenText.SetText);
+            fullscreenLocalized.StringReference.TableEntryReference = "BUTTON_WINDOW";
 
             var volume = Make("Volume", movement.settingsFrame.transform);
             var audioSlider = volume.AddComponent<AudioSlider>();

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Localization package: one string table, read from the game's data folder
 // (Localization/StringTable.csv: a key column, then one column per locale), smart strings reduced to
-// "{member}" placeholders filled from the string's arguments.
+// "{member}" placeholders filled from the string's arguments, and "{flag:when true|when false}" for a bool.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,14 +58,18 @@ namespace UnityEngine.Localization
         {
             string key = TableEntryReference.Key;
             string text = string.IsNullOrEmpty(key) ? "" : StringTable.Get(key, LocalizationSettings.SelectedLocale);
-            return Regex.Replace(text, @"\{(\w+)\}", m => Argument(m.Groups[1].Value) ?? m.Value);
+            return Regex.Replace(text, @"\{(\w+)(?::([^{}]*))?\}", m =>
+            {
+                object value = Argument(m.Groups[1].Value);
+                return value is bool flag && m.Groups[2].Success ? m.Groups[2].Value.Split('|')[flag ? 0 : 1] : value?.ToString() ?? m.Value;
+            });
         }
 
-        private string Argument(string member)
+        private object Argument(string member)
         {
             if (int.TryParse(member, out int index))
             {
-                return index < Arguments.Count ? Arguments[index]?.ToString() : null;
+                return index < Arguments.Count ? Arguments[index] : null;
             }
             foreach (var argument in Arguments.Where(a => a != null))
             {
@@ -73,12 +77,12 @@ namespace UnityEngine.Localization
                 var property = argument.GetType().GetProperty(member, flags);
                 if (property != null)
                 {
-                    return property.GetValue(argument)?.ToString();
+                    return property.GetValue(argument);
                 }
                 var field = argument.GetType().GetField(member, flags);
                 if (field != null)
                 {
-                    return field.GetValue(argument)?.ToString();
+                    return field.GetValue(argument);
                 }
             }
             return null;

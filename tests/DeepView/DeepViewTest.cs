@@ -36,10 +36,11 @@ namespace Kivi.Tests.Views
             Assert.Equal(2, turnStart.TurnNumber);
             Assert.True(turnStart.Ai);
             Assert.Equal("Black", Text(turnStart.transform, "playerColor"));
+            Assert.Equal("Turn 2, played by Kivi", Text(turnStart.transform, "turnInfo"));
 
             var buildingScore = list.GetChild(4);
             Assert.Equal("Highest score", Text(buildingScore, "nameOfFilter"));
-            Assert.Matches("^Of [0-9]+ buildings, [0-9]+ have the most tiles: .*(infirmary|castle|tower|academy)", Text(buildingScore, "explanation"));
+            Assert.Matches("^Of [0-9]+ buildings, [0-9]+ have the most tiles: [a-z, ]+ and (infirmary|castle|tower|academy)\\.$", Text(buildingScore, "explanation"));
             var free = list.GetChild(6);
             Assert.Equal("All turns place on free tiles.", Text(free, "explanation"));
             Assert.StartsWith("Start: ", Text(free, "start/text"));
@@ -51,6 +52,7 @@ namespace Kivi.Tests.Views
             GameObject.Find("Language Button").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.Equal("Alle Züge setzen auf freie Felder.", Text(free, "explanation"));
             Assert.Equal("Schwarz", Text(turnStart.transform, "playerColor"));
+            Assert.Equal("Zug 2, von Kivi gespielt", Text(turnStart.transform, "turnInfo"));
 
             frame.gameObject.SetActive(false);
             Host.RunFrame();

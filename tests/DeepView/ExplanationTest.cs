@@ -79,7 +79,7 @@ namespace Kivi.Tests.Views
             var game = Play((6, 6, 23));
             var turns = PossibleTurns.getTurnsFor(game);
             Assert.Equal("HIGHEST_BUILDING_SCORE_FILTER_SOME", Explain<global::DeepView.Filter.BuildingScore>("HIGHEST_BUILDING_SCORE", new HighestBuildingScore(), game));
-            Assert.Matches("^Of 11 buildings, 4 have the most tiles: (infirmary|castle|tower|academy), ", Text("explanation"));
+            Assert.Matches("^Of 11 buildings, 4 have the most tiles: ([a-z]+, ){2}[a-z]+ and (infirmary|castle|tower|academy)\\.$", Text("explanation"));
             Assert.Equal("LOWEST_BUILDING_SCORE_FILTER_ONEOFMANY", Explain<global::DeepView.Filter.BuildingScore>("LOWEST_BUILDING_SCORE", new LowestBuildingScore(), game));
             Assert.Equal("Of 11 buildings, the tavern has the fewest tiles.", Text("explanation"));
             var taverns = turns.FindAll(t => t.placement.building.id == 1);
@@ -94,6 +94,10 @@ namespace Kivi.Tests.Views
             Assert.Equal("DO_NOT_FALL_BEHIND_OPPONENT_IN_SCORE_FILTER_SOME", Explain<global::DeepView.Filter.DoNotFallBehindOpponentInScore>("DO_NOT_FALL_BEHIND_OPPONENT_IN_SCORE", new DoNotFallBehindOpponentInScore(), Play((6, 6, 23), (1, 1, 6))));
             Assert.Equal("DO_NOT_FALL_BEHIND_OPPONENT_IN_SCORE_FILTER_TOFARBEHIND", Explain<global::DeepView.Filter.DoNotFallBehindOpponentInScore>("DO_NOT_FALL_BEHIND_OPPONENT_IN_SCORE", new DoNotFallBehindOpponentInScore(),
                 Play((6, 6, 23), (2, 2, 8), (9, 9, 12), (2, 6, 9), (9, 8, 12), (7, 2, 11))));
+
+            GameObject.Find("Language Button").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Explain<global::DeepView.Filter.BuildingScore>("HIGHEST_BUILDING_SCORE", new HighestBuildingScore(), game);
+            Assert.Matches("^Von 11 Gebäuden haben 4 die meisten Felder: ([A-Za-z]+, ){2}[A-Za-z]+ und (Krankenhaus|Burg|Turm|Akademie)\\.$", Text("explanation"));
         }
 
         [Fact]
@@ -147,6 +151,7 @@ namespace Kivi.Tests.Views
             var turn = filter.incoming[3].placement;
             Assert.Equal((3, turn.position.x, turn.position.y), (data.turnNumber, data.x, data.y));
             Assert.Equal(("Black", "BUILD_" + turn.building.name.ToUpperInvariant()), (data.color, "BUILD_" + data.building.ToUpperInvariant()));
+            Assert.Equal($"Turn 3: Black {data.building} at ({turn.position.x}/{turn.position.y}), {turn.direction.ToString().Substring(1)}°", Text("start/turns/view/dataLocalization"));
             Assert.Equal(3, shown.Find("start").GetComponentsInChildren<TurnExplorer3DView>()[0].GetCurrentTurnNumber());
 
             var tavern = shown.GetComponentsInChildren<global::DeepView.Tools.BuildingSelector>().First(b => b.Id == 1);

@@ -40,6 +40,7 @@ namespace Kivi.Tests.Ki
             var gameController = Program.Start();
             var clue = GameObject.Find("Build your own AI").transform.Find("Clue").gameObject;
             Assert.True(clue.activeSelf);
+            Assert.Equal("Drag filters here to build Kivi.", clue.GetComponent<TMPro.TextMeshProUGUI>().text);
 
             Program.ChooseFilter("HIGHEST_BUILDING_SCORE");
             Program.ChooseFilter("LOWEST_BUILDING_SCORE");
@@ -80,6 +81,8 @@ namespace Kivi.Tests.Ki
             settings.Find("Range Slider").GetComponent<RangeSlider>().HighValue = 2;
             settings.Find("Range Slider 2").GetComponent<RangeSlider>().HighValue = 4000;
             Assert.Equal(2u, settings.Find("Interaction Text").GetComponent<ValueStorage>().uintStorage1);
+            Assert.Equal("The first 2 turns", settings.Find("Interaction Text").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("Time limit: 4000 ms", settings.Find("Interaction Text 2").GetComponent<TMPro.TextMeshProUGUI>().text);
             Press(settings.parent, "Back Button");
             Assert.False(settings.gameObject.activeSelf);
 
@@ -120,6 +123,7 @@ namespace Kivi.Tests.Ki
             var time = OpenSettings("ON_FREE_TILE", "Default Frame");
             time.Find("Range Slider").GetComponent<RangeSlider>().HighValue = 1500;
             Assert.Equal(1500, time.Find("Interaction Text").GetComponent<ValueStorage>().intStorage1);
+            Assert.Equal("Time limit: 1500 ms", time.Find("Interaction Text").GetComponent<TMPro.TextMeshProUGUI>().text);
             Press(time.parent, "Back Button");
             Assert.Equal(1500, Chosen("ON_FREE_TILE").filter.filter.maxExecutionTimeInMs);
         }

@@ -90,6 +90,7 @@ namespace Kivi.Tests.Menus
         {
             var gameController = Program.Start();
             gameController.takeTurn(new cathedral.Placement(4, 4, cathedral.Direction._0, cathedral.Building.GetBuilding(23)));
+            Assert.Equal("Window", GameObject.Find("Fullscreen Text").GetComponent<TextMeshProUGUI>().text);
 
             Host.PressKey(KeyCode.F11);
             Host.RunFrame();

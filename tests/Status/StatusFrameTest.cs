@@ -60,7 +60,9 @@ namespace Kivi.Tests.Status
             ClickTheChart();
             var frame = GameObject.Find("Status Frame");
             Assert.NotNull(frame);
-            Assert.Equal("Info(Clone)", Assert.Single(frame.transform.Find("Filter Event List").Cast<Transform>()).name);
+            var info = Assert.Single(frame.transform.Find("Filter Event List").Cast<Transform>());
+            Assert.Equal("Info(Clone)", info.name);
+            Assert.Equal("Press the AI button: what each filter does is listed here.", info.GetComponent<TextMeshProUGUI>().text);
 
             ClickTheChart();
             Assert.False(frame.activeSelf);
