@@ -60,11 +60,7 @@ namespace Kivi.Tests.Ki
         [Fact]
         public void AfterItsOwnCaptureAPlayersPossibleTurnsAreThoseTheGameAccepts()
         {
-            var game = new cathedral.Game();
-            foreach (var (x, y, id) in new[] { (6, 6, 23), (2, 1, 4), (0, 0, 12), (5, 0, 1), (9, 9, 12) })
-            {
-                Assert.True(game.takeTurn(new Placement(x, y, Direction._0, Building.GetBuilding(id))));
-            }
+            var game = FilterRulesTest.Play((6, 6, 23), (2, 1, 4), (0, 0, 12), (5, 0, 1), (9, 9, 12));
             PossibleTurns.getTurnsFor(game);
             Assert.True(game.takeTurn(new Placement(0, 2, Direction._0, Building.GetBuilding(2))));
             Assert.DoesNotContain(game.getBoard().placedBuildings, p => p.building.id == 12 && p.position.x == 0);
