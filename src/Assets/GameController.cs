@@ -36,7 +36,7 @@ public class GameController : MonoBehaviour
     {
         foreach (IGameListener listener in listeners)
         {
-            listener.NewTurn(ai);
+            listener.ForfeitTurn(ai);
         }
     }
 

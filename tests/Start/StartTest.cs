@@ -12,6 +12,15 @@ namespace Kivi.Tests.Start
 
         private static string[] Played() => GameObject.Find("Audio").GetComponent<AudioSource>().played.Select(c => c.name).ToArray();
 
+        private class Listener : GameController.IGameListener
+        {
+            public readonly System.Collections.Generic.List<string> heard = new System.Collections.Generic.List<string>();
+            public void NewTurn(bool ai) => heard.Add("NewTurn");
+            public void ForfeitTurn(bool ai) => heard.Add("ForfeitTurn");
+            public void NewGame() { }
+            public void UndoTurn() { }
+        }
+
         [Fact]
         public void TheLoadingSceneLoadsTheGameAndTheSoundAndIsGone()
         {
@@ -114,7 +123,10 @@ namespace Kivi.Tests.Start
             Assert.Contains("building-remove-norm", Played());
 
             Program.Drag(cathedral, 5, 3);
+            var listener = new Listener();
+            gameController.Register(listener);
             gameController.forfeitTurn();
+            Assert.Equal(new[] { "ForfeitTurn" }, listener.heard);
             Assert.Equal(global::cathedral.Color.White, gameController.GetGame().getCurrentPlayer());
             Assert.Equal(new[] { 1, 2, 3 }, turnStorage.Memory.Keys);
             Assert.Contains("buildingRemoved", Played());
