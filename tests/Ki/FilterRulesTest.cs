@@ -196,6 +196,26 @@ namespace Kivi.Tests.Ki
             Assert.Equal(incoming, slow.execute(game, incoming));
             Assert.Contains(slow.events, e => e.kiEventType == ki.events.KiEventType.Interrupted);
             Assert.DoesNotContain(empty.events, e => e.kiEventType == ki.events.KiEventType.Interrupted);
+
+            var late = new Sleeping { maxExecutionTimeInMs = 50 };
+            late.execute(new cathedral.Game(), PossibleTurns.getTurnsFor(new cathedral.Game()));
+            late.maxExecutionTimeInMs = 1000;
+            Assert.Equal(incoming, late.execute(game, incoming));
+            Assert.Empty(late.outgoing);
+        }
+
+        /// <summary>Takes 300 ms on the empty board and longer than any time limit on another.</summary>
+        private class Sleeping : Filter
+        {
+            public Sleeping() : base("Sleeping") { }
+
+            protected override List<PossibleTurn> filter(cathedral.Game game, List<PossibleTurn> possibleTurns)
+            {
+                System.Threading.Thread.Sleep(game.turns.Count == 1 ? 300 : 5000);
+                return possibleTurns.Take(1).ToList();
+            }
+
+            protected override Filter specialDeepCopy() => new Sleeping();
         }
     }
 }

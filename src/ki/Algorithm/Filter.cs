@@ -66,16 +66,22 @@ namespace ki
 
         private void runFilter()
         {
-            resultTurns = new List<PossibleTurn>();
+            var turns = new List<PossibleTurn>();
             try
             {
-                resultTurns = filter(game.copy(), new List<PossibleTurn>(incoming));
+                turns = filter(game.copy(), new List<PossibleTurn>(incoming));
             }
             catch (Exception e)
             {
                 Console.WriteLine("Something went wrong! Filter: " + name + " " + e);
             }
-            running = false;
+            lock (this)
+            {
+                // A thread that ran past its time limit must not write into a later execute.
+                if (filterThread != Thread.CurrentThread) return;
+                resultTurns = turns;
+                running = false;
+            }
         }
 
         public List<PossibleTurn> execute(Game game, List<PossibleTurn> possibleTurns)
@@ -85,8 +91,11 @@ namespace ki
             filterThread = new Thread(runFilter);
             filterThread.IsBackground = true;
             filterThread.Name = name;
-            resultTurns = new List<PossibleTurn>();
-            running = true;
+            lock (this)
+            {
+                resultTurns = new List<PossibleTurn>();
+                running = true;
+            }
             filterThread.Start();
             alertAllListenersAboutNewEvent(new Start());
             var stopwatch = new Stopwatch();
