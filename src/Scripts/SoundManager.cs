@@ -12,9 +12,12 @@ public static class SoundManager
         Error
     }
 
+    private static AudioSource audioSource;
+
     public static void PlaySound(Sound sound)
     {
-        new GameObject("Sound").AddComponent<AudioSource>().PlayOneShot(GetAudioClip(sound));
+        if (audioSource == null) audioSource = new GameObject("Sound").AddComponent<AudioSource>();
+        audioSource.PlayOneShot(GetAudioClip(sound));
     }
 
     private static AudioClip GetAudioClip(Sound sound)

@@ -82,7 +82,9 @@ namespace Kivi.Tests.Menus
             Assert.Same(assets, SoundAssets.Instance);
             Assert.Null(GameObject.Find("Second Sound Assets"));
             SoundManager.PlaySound(SoundManager.Sound.Win);
-            Assert.Equal("Win", GameObject.Find("Sound").GetComponent<AudioSource>().played.Single().name);
+            SoundManager.PlaySound(SoundManager.Sound.Error);
+            Assert.Single(Resources.FindObjectsOfTypeAll<GameObject>(), o => o.name == "Sound");
+            Assert.Equal(new[] { "Win", "Error" }, GameObject.Find("Sound").GetComponent<AudioSource>().played.Select(c => c.name));
         }
 
         [Fact]
@@ -194,6 +196,8 @@ namespace Kivi.Tests.Menus
             var copy = GameObject.Find("Buildings").transform.Find("Square(Clone)(Clone)");
             Assert.Null(copy.GetComponent<BuildingManager>());
             Assert.Equal(RigidbodyConstraints.None, copy.GetComponent<Rigidbody>().constraints);
+            Host.RunFrames(200);
+            Assert.Equal(2, Resources.FindObjectsOfTypeAll<BuildingExplode>().Length);
 
             var screen = Inactive("Winner Frame");
             screen.SetActive(true);

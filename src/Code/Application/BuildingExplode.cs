@@ -11,6 +11,8 @@ public class BuildingExplode : MonoBehaviour
         if (!run && Time.frameCount % 100 == 0)
         {
             GameObject clone = GameObject.Instantiate(gameObject, gameObject.transform.parent);
+            run = true;
+            clone.GetComponent<BuildingExplode>().run = true;
 
             //Destroys BuildingManager script from clone
             Destroy(clone.GetComponent<BuildingManager>());
