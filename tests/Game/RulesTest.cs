@@ -58,8 +58,12 @@ namespace Kivi.Tests.Game
             Assert.True(game.takeTurn(At(5, 0, 1)));
             Assert.True(game.takeTurn(At(9, 9, 12)));
             int whiteTaverns = game.getBoard().freeBuildings[Building.GetBuilding(12)];
+            var sameBoard = game.getBoard().copy();
+            sameBoard.GetRepresentation();
 
             Assert.True(game.takeTurn(At(0, 2, 2)));
+            Assert.True(sameBoard.placeBuilding(At(0, 2, 2)));
+            Assert.Equal(game.getBoard().GetRepresentation(), sameBoard.GetRepresentation());
 
             var board = game.getBoard();
             Assert.Equal(Color.Black_Owned, board.GetColorOfPosition(0, 0));

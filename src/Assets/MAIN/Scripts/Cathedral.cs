@@ -90,6 +90,7 @@ namespace cathedral {
 			placedBuildings.Add(placement);
 			this.regionsBuild = false;
 			this.regionSizes = null;
+			this._representationBoard = null;
 			if (!fast) {
 				this.buildRegions();
 			}
