@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Example;
 using UnityEngine;
@@ -14,7 +15,7 @@ namespace Kivi.Tests.Start
 
         private class Listener : GameController.IGameListener
         {
-            public readonly System.Collections.Generic.List<string> heard = new System.Collections.Generic.List<string>();
+            public readonly List<string> heard = new List<string>();
             public void NewTurn(bool ai) => heard.Add("NewTurn");
             public void ForfeitTurn(bool ai) => heard.Add("ForfeitTurn");
             public void NewGame() { }
