@@ -14,7 +14,7 @@ public class FogOfWar : MonoBehaviour
     public Material whiteFog;
     public Material blue;
 
-    private void BananaJoe()
+    private void initialize()
     {
         gameController = Camera.main.GetComponent<GameController>();
 
@@ -32,7 +32,7 @@ public class FogOfWar : MonoBehaviour
     {
         if (gameController == null)
         {
-            BananaJoe();
+            initialize();
             return;
         }
 

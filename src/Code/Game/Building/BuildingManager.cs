@@ -12,7 +12,7 @@ public class BuildingManager: MonoBehaviour
     public GameObject ground;
     private Plane plane;
 
-    private bool fourFists = true;
+    private bool firstRun = true;
 
     private float xOutOfField;
     private float yOutOfField;
@@ -61,7 +61,7 @@ public class BuildingManager: MonoBehaviour
     }
 
     private Rigidbody body;
-    private void Halleluja()
+    private void initialize()
     {
         gameController = Camera.main.GetComponent<GameController>();
         xOutOfField = transform.localPosition.x;
@@ -92,9 +92,9 @@ public class BuildingManager: MonoBehaviour
         }
 
 
-        if (fourFists) {
-            Halleluja();
-            fourFists = false;
+        if (firstRun) {
+            initialize();
+            firstRun = false;
         }
 
         List<Placement> placements = gameController.GetGame().getBoard().placedBuildings.FindAll(p => p.building.id == id);

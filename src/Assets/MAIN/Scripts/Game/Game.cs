@@ -23,32 +23,32 @@ namespace cathedral {
 		 */
 		public Game() {
 			// Bootstrap initial buildings.
-			Dictionary<Building, int> fantasticFrontiers = new Dictionary<Building, int>();
-			fantasticFrontiers.Add(Building.GetBuilding(1), 2);
-			fantasticFrontiers.Add(Building.GetBuilding(2), 2);
-			fantasticFrontiers.Add(Building.GetBuilding(3), 2);
-			fantasticFrontiers.Add(Building.GetBuilding(4), 1);
-			fantasticFrontiers.Add(Building.GetBuilding(5), 1);
-			fantasticFrontiers.Add(Building.GetBuilding(6), 1);
-			fantasticFrontiers.Add(Building.GetBuilding(7), 1);
-			fantasticFrontiers.Add(Building.GetBuilding(8), 1);
-			fantasticFrontiers.Add(Building.GetBuilding(9), 1);
-			fantasticFrontiers.Add(Building.GetBuilding(10), 1);
-			fantasticFrontiers.Add(Building.GetBuilding(11), 1);
-			fantasticFrontiers.Add(Building.GetBuilding(12), 2);
-			fantasticFrontiers.Add(Building.GetBuilding(13), 2);
-			fantasticFrontiers.Add(Building.GetBuilding(14), 2);
-			fantasticFrontiers.Add(Building.GetBuilding(15), 1);
-			fantasticFrontiers.Add(Building.GetBuilding(16), 1);
-			fantasticFrontiers.Add(Building.GetBuilding(17), 1);
-			fantasticFrontiers.Add(Building.GetBuilding(18), 1);
-			fantasticFrontiers.Add(Building.GetBuilding(19), 1);
-			fantasticFrontiers.Add(Building.GetBuilding(20), 1);
-			fantasticFrontiers.Add(Building.GetBuilding(21), 1);
-			fantasticFrontiers.Add(Building.GetBuilding(22), 1);
-			fantasticFrontiers.Add(Building.GetBuilding(23), 1); // Place blue always first.
+			Dictionary<Building, int> freeBuildings = new Dictionary<Building, int>();
+			freeBuildings.Add(Building.GetBuilding(1), 2);
+			freeBuildings.Add(Building.GetBuilding(2), 2);
+			freeBuildings.Add(Building.GetBuilding(3), 2);
+			freeBuildings.Add(Building.GetBuilding(4), 1);
+			freeBuildings.Add(Building.GetBuilding(5), 1);
+			freeBuildings.Add(Building.GetBuilding(6), 1);
+			freeBuildings.Add(Building.GetBuilding(7), 1);
+			freeBuildings.Add(Building.GetBuilding(8), 1);
+			freeBuildings.Add(Building.GetBuilding(9), 1);
+			freeBuildings.Add(Building.GetBuilding(10), 1);
+			freeBuildings.Add(Building.GetBuilding(11), 1);
+			freeBuildings.Add(Building.GetBuilding(12), 2);
+			freeBuildings.Add(Building.GetBuilding(13), 2);
+			freeBuildings.Add(Building.GetBuilding(14), 2);
+			freeBuildings.Add(Building.GetBuilding(15), 1);
+			freeBuildings.Add(Building.GetBuilding(16), 1);
+			freeBuildings.Add(Building.GetBuilding(17), 1);
+			freeBuildings.Add(Building.GetBuilding(18), 1);
+			freeBuildings.Add(Building.GetBuilding(19), 1);
+			freeBuildings.Add(Building.GetBuilding(20), 1);
+			freeBuildings.Add(Building.GetBuilding(21), 1);
+			freeBuildings.Add(Building.GetBuilding(22), 1);
+			freeBuildings.Add(Building.GetBuilding(23), 1); // Place blue always first.
 
-			this.turns.Add(new Turn(0, new Board(fantasticFrontiers)));
+			this.turns.Add(new Turn(0, new Board(freeBuildings)));
 		}
 
 		/**

@@ -21,7 +21,7 @@ namespace ki.helper
         private static Dictionary<int[], Dictionary<Color, Dictionary<int, List<PossibleTurn>>>>
             allPossibleTurnsForBoard = new Dictionary<int[], Dictionary<Color, Dictionary<int, List<PossibleTurn>>>>();
 
-        private static int idConter = 0;
+        private static int idCounter = 0;
 
         #endregion
 
@@ -218,7 +218,7 @@ namespace ki.helper
 
                 int availableWorkers = 0;
 
-                int currentWorkId = idConter++;
+                int currentWorkId = idCounter++;
                 // Load into worker queue
                 for (int i = 0; i < possiblePlacements.Count; i += timesToDeque)
                 {
