@@ -93,7 +93,7 @@ public class TurnExplorer3DView : MonoBehaviour
         {
             return turnNumber;
         }
-        else return -1; ;
+        else return -1;
     }
 
     // for display

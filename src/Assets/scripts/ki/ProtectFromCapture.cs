@@ -35,7 +35,7 @@ namespace ki
                 return possibleTurns;
             }
 
-            Color opponent = game.getCurrentPlayer() == Color.White ? Color.Black : (Color) Color.White;
+            Color opponent = game.getCurrentPlayer() == Color.White ? Color.Black : Color.White;
 
             // Get the opponent's perspective
             List<PossibleTurn> opponentPossibleTurns = PossibleTurns.getTurnsFor(game, opponent, true);

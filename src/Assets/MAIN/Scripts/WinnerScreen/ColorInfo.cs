@@ -45,7 +45,7 @@ namespace WinnerScreen {
 
 			if (allTurns > 0f) {
 				kiviPercent = (int) (kiviTurns / allTurns * 100);
-				this.whoPlayed.KiviPercentage((float) kiviTurns / allTurns);
+				this.whoPlayed.KiviPercentage(kiviTurns / allTurns);
 			} else {
 				this.whoPlayed.KiviPercentage(0);
 			}

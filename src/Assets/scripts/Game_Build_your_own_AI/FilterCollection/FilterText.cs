@@ -38,7 +38,7 @@ namespace filter
         public void setText(String textTag)
         {
 
-            this.lastTextTag = (String)this.gameObject.GetComponent<LocalizeStringEvent>().StringReference.TableEntryReference;
+            this.lastTextTag = this.gameObject.GetComponent<LocalizeStringEvent>().StringReference.TableEntryReference;
             this.gameObject.GetComponent<LocalizeStringEvent>().StringReference.TableEntryReference = textTag;
                 
 
