@@ -201,8 +201,8 @@ namespace cathedral {
 				}
 
 				// Calculate all regions on the field until there are no cells left.
-				for (int n = 0; n < 100; n++) {
-					int xn = n % 10, yn = n / 10;
+				for (int n = 0; n < BOARD_SIZE * BOARD_SIZE; n++) {
+					int xn = n % BOARD_SIZE, yn = n / BOARD_SIZE;
 
 					// Only continue if this cell is 1, meaning that this cell is still not part of a visited region.
 					if (field[yn, xn] == 1) {
@@ -376,13 +376,13 @@ namespace cathedral {
 
                 for (var x = 0; x < BOARD_SIZE; x++) {
 	                for (var y = 0; y < BOARD_SIZE; y++) {
-		                this._representationBoard[x * 10 + y] = 0;
+		                this._representationBoard[x * BOARD_SIZE + y] = 0;
 	                }
                 }
 
                 foreach (var placement in this.placedBuildings) {
                     foreach (var building in placement.building.turn(placement.direction)) {
-                        this._representationBoard[(building.y + placement.position.y) * 10 + (building.x + placement.position.x)] = placement.building.id;
+                        this._representationBoard[(building.y + placement.position.y) * BOARD_SIZE + (building.x + placement.position.x)] = placement.building.id;
                     }
                 }
 
@@ -396,7 +396,7 @@ namespace cathedral {
 	        var x = "";
 			int[] board = this.GetRepresentation();
 	        for (int p = 0; p < board.Length; p++) {
-		        if (p % 10 == 0) {
+		        if (p % BOARD_SIZE == 0) {
 			        x += "\n";
 		        }
 
