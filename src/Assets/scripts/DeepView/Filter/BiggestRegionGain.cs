@@ -21,32 +21,32 @@ namespace DeepView.Filter
             {
                 if (((ki.BiggestRegionGain) filter.filter).BiggestGains.Contains(possibleTurn))
                 {
-                    for (var l = 0; l < 10; l++)
+                    for (var y = 0; y < 10; y++)
                     {
-                        for (var t = 0; t < 10; t++)
+                        for (var x = 0; x < 10; x++)
                         {
-                            if (filter.filter.game.getBoard().board[l, t] !=
+                            if (filter.filter.game.getBoard().board[y, x] !=
                                 filter.filter.game.getCurrentPlayer().getOwned() &&
-                                possibleTurn.GetBoard(true).board[l, t] == filter.filter.game.getCurrentPlayer()
+                                possibleTurn.GetBoard(true).board[y, x] == filter.filter.game.getCurrentPlayer()
                                     .getOwned())
                             {
-                                bigGainPositions.Add(new Position(t, l));
+                                bigGainPositions.Add(new Position(x, y));
                             }
                         }
                     }
                 }
                 else
                 {
-                    for (var l = 0; l < 10; l++)
+                    for (var y = 0; y < 10; y++)
                     {
-                        for (var t = 0; t < 10; t++)
+                        for (var x = 0; x < 10; x++)
                         {
-                            if (filter.filter.game.getBoard().board[l, t] !=
+                            if (filter.filter.game.getBoard().board[y, x] !=
                                 filter.filter.game.getCurrentPlayer().getOwned() &&
-                                possibleTurn.GetBoard(true).board[l, t] == filter.filter.game.getCurrentPlayer()
+                                possibleTurn.GetBoard(true).board[y, x] == filter.filter.game.getCurrentPlayer()
                                     .getOwned())
                             {
-                                smallGainPositions.Add(new Position(t, l));
+                                smallGainPositions.Add(new Position(x, y));
                             }
                         }
                     }

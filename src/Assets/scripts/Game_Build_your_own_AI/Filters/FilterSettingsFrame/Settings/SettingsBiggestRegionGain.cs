@@ -58,9 +58,9 @@ namespace filter
 
         private void changeColorFromButton(Button button, Color color)
         {
-            var a = button.colors;
-            a.normalColor = color;
-           button.colors = a;
+            var colorBlock = button.colors;
+            colorBlock.normalColor = color;
+           button.colors = colorBlock;
         }
 
         private void deselectAllButtons()
