@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Kivi.Tests.Views
 {
-    /// <summary>Deep View and the language switch (jobs 8 and 12).</summary>
+    /// <summary>Deep View and the language switch.</summary>
     public class DeepViewTest
     {
         private static string Text(Transform view, string name) => view.Find(name).GetComponent<TextMeshProUGUI>().text;

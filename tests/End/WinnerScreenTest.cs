@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Kivi.Tests.End
 {
-    /// <summary>The end of the game, the winner screen and Kivi's memory (jobs 9 and 10).</summary>
+    /// <summary>The end of the game, the winner screen and Kivi's memory.</summary>
     public class WinnerScreenTest
     {
         private static GameController Replay((int x, int y, int id, Direction direction)[] placements)

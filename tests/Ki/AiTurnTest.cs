@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Kivi.Tests.Ki
 {
-    /// <summary>The AI's turn from its button (job 4).</summary>
+    /// <summary>The AI's turn from its button.</summary>
     public class AiTurnTest
     {
         [Fact]

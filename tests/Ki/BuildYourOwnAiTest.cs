@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Kivi.Tests.Ki
 {
-    /// <summary>Build your own AI: choosing filters, their texts and their settings (job 6).</summary>
+    /// <summary>Build your own AI: choosing filters, their texts and their settings.</summary>
     public class BuildYourOwnAiTest
     {
         private static CollectionItem Chosen(string key) => GameObject.Find("Selection").transform.Find(key + "(Clone)").GetComponent<CollectionItem>();

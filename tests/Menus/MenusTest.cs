@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Kivi.Tests.Menus
 {
-    /// <summary>Menus, help, settings, sound, application commands, demo, board view, effects and text fitting (jobs 11, 13 to 18).</summary>
+    /// <summary>Menus, help, settings, sound, application commands, demo, board view, effects and text fitting.</summary>
     public class MenusTest
     {
         private static void Click(string name) => GameObject.Find(name).GetComponent<Button>().onClick.Invoke();

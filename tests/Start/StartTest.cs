@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Kivi.Tests.Start
 {
-    /// <summary>Start-up, playing by hand, and undo, forfeit and new game (jobs 1 to 3).</summary>
+    /// <summary>Start-up, playing by hand, and undo, forfeit and new game.</summary>
     public class StartTest
     {
         private static GameObject Piece(string path) => GameObject.Find("Buildings").transform.Find(path).gameObject;

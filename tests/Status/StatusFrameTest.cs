@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Kivi.Tests.Status
 {
-    /// <summary>The status frame and chart while the AI thinks (job 7).</summary>
+    /// <summary>The status frame and chart while the AI thinks.</summary>
     public class StatusFrameTest
     {
         private static void ClickTheChart() =>
