@@ -58,8 +58,7 @@ namespace ki
                 
                 if (possibleTurns.Select(turn => turn.placement).Contains(this.Placement) && copy.takeTurn(this.Placement, true))
                 {
-                    var l = new List<PossibleTurn> {new PossibleTurn(this.Placement, copy.getBoard())};
-                    return l;
+                    return new List<PossibleTurn> {new PossibleTurn(this.Placement, copy.getBoard())};
                 }
             }
 

@@ -82,7 +82,7 @@ namespace charts{
         }
 
         public void filterStarted(BasicFilter filter){
-            base.gameObject.transform.Find("Dial").gameObject.transform.Find("Dial Image").transform.gameObject.GetComponent<SpriteRenderer>().sprite = filter.sprite;
+            this.gameObject.transform.Find("Dial").gameObject.transform.Find("Dial Image").transform.gameObject.GetComponent<SpriteRenderer>().sprite = filter.sprite;
             runs = true;
         }
 

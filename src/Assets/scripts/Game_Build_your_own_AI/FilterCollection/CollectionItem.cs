@@ -128,8 +128,8 @@ namespace filter
         private void disableHighlight()
         {
         
-            FILTERLIST.ForEach(new Action<GameObject>((GameObject g) => { if (g != null) { g.GetComponent<Image>().sprite = g.GetComponent<CollectionItem>().filter.sprite; } }));
-            FILTERLIST.ForEach(new Action<GameObject>((GameObject g) => { if (g != null) { g.transform.GetChild(0).gameObject.SetActive(false); } }));
+            FILTERLIST.ForEach(g => { if (g != null) { g.GetComponent<Image>().sprite = g.GetComponent<CollectionItem>().filter.sprite; } });
+            FILTERLIST.ForEach(g => { if (g != null) { g.transform.GetChild(0).gameObject.SetActive(false); } });
 
 
         }
