@@ -101,7 +101,7 @@ public class TurnExplorer3DView : MonoBehaviour
 
     private GameObject placeBuilding(cathedral.Placement placement)
     {
-        GameObject go = Instantiate((buildingLists.transform.Find(placement.building.color.ToString() ?? "").Find(placement.building.name)).gameObject, placedBuildings);
+        GameObject go = Instantiate(buildingLists.transform.Find(placement.building.color.ToString()).Find(placement.building.name).gameObject, placedBuildings);
         Translate(go, placement.position);
         Turn(go, placement.direction, placement.building.turnable);
 

@@ -34,7 +34,7 @@ public class TurnView : MonoBehaviour
         {
             return null;
         }
-        GameObject go = Instantiate((buildingLists.transform.Find(placement.building.color.ToString() ?? "").Find(placement.building.name)).gameObject, placedBuildings);
+        GameObject go = Instantiate(buildingLists.transform.Find(placement.building.color.ToString()).Find(placement.building.name).gameObject, placedBuildings);
         Translate(go, placement.position);
         Turn(go, placement.direction, placement.building.turnable);
 
