@@ -99,8 +99,11 @@ namespace Kivi.Tests.Game
             Assert.Empty(game.getBoard().placedBuildings.FindAll(p => p.building.id == 6));
             Assert.Equal(Color.Black, game.getCurrentPlayer());
 
+            var board = game.getBoard();
             game.forfeitTurn();
             Assert.Equal(Color.White, game.getCurrentPlayer());
+            Assert.Equal(board, game.getBoard());
+            Assert.Equal(board.GetHashCode(), game.getBoard().GetHashCode());
             Assert.Single(game.getBoard().placedBuildings);
             Assert.False(game.takeTurn(At(1, 1, 6)));
             Assert.True(game.takeTurn(At(1, 1, 17)));

@@ -338,13 +338,13 @@ namespace cathedral {
 
 		public override bool Equals(object obj) {
             return obj is Board board &&
-                EqualityComparer<Dictionary<Building, int>>.Default.Equals(freeBuildings, board.freeBuildings) &&
-                EqualityComparer<List<Placement>>.Default.Equals(placedBuildings, board.placedBuildings) &&
-                EqualityComparer<Color[,]>.Default.Equals(this.board, board.board);
+                freeBuildings.Count == board.freeBuildings.Count && !freeBuildings.Except(board.freeBuildings).Any() &&
+                placedBuildings.SequenceEqual(board.placedBuildings) &&
+                this.board.Cast<Color>().SequenceEqual(board.board.Cast<Color>());
         }
 
         public override int GetHashCode() {
-            return (freeBuildings, placedBuildings, this.board).GetHashCode();
+            return placedBuildings.Aggregate(freeBuildings.Count, (hash, placement) => hash * 31 + placement.GetHashCode());
         }
 
         public override string ToString() {
