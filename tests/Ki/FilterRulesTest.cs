@@ -82,6 +82,8 @@ namespace Kivi.Tests.Ki
             var same = new SamePartAsOpponent();
             Assert.All(Run(same, game), t => Assert.Equal(12, t.placement.building.id));
             Assert.Equal(12, same.Building.id);
+            Run(same, Play((6, 6, 23)));
+            Assert.Null(same.Building);
 
             var expected = new Dictionary<MirrorOpponent.Mirror, Position>
             {

@@ -26,6 +26,7 @@ namespace ki
         protected override List<PossibleTurn> filter(Game game, List<PossibleTurn> possibleTurns)
         {
             int id = Methods.GetIdOfBuildingMirroringTheOnePlacedInLastTurn(game);
+            this.Building = null;
             foreach (Building building in game.getBoard().freeBuildings.Keys)
             {
                 if (building.id == id)
