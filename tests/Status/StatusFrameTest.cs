@@ -35,18 +35,18 @@ namespace Kivi.Tests.Status
             Program.PressAiButton(gameController);
 
             var list = GameObject.Find("Status Frame").transform.Find("Filter Event List");
-            Assert.Equal(new[] { 2, 3, 2 }, Enumerable.Range(1, 3).Select(i => list.GetChild(i).childCount - 1));
+            Assert.Equal(new[] { 2, 3, 2 }, list.Cast<Transform>().Select(entry => entry.childCount - 1));
             var chain = gameController.GetKI().filter;
-            var free = list.GetChild(1);
+            var free = list.GetChild(0);
             Assert.Equal(chain[0].incoming.Count, Body(free, 1, "Start").intStorage1);
             Assert.Equal(chain[0].outgoing.Count, Body(free, 2, "End").intStorage1);
-            var interrupted = list.GetChild(2);
+            var interrupted = list.GetChild(1);
             Assert.Equal(1, Body(interrupted, 2, "Interrupt").longStorage1);
             Assert.Equal(chain[1].time, Body(interrupted, 3, "End").longStorage1);
             Assert.Equal(chain[1].incoming.Count, Body(interrupted, 1, "Start").intStorage1);
             Assert.Equal(-100f, free.GetChild(1).localPosition.y);
             Assert.Equal(-200f, free.GetChild(2).localPosition.y);
-            Assert.Contains(chain[2].outgoing.Count + " turns", free.parent.GetChild(3).GetChild(2).Find("Canvas/End Body").GetComponent<TextMeshProUGUI>().text);
+            Assert.Contains(chain[2].outgoing.Count + " turns", free.parent.GetChild(2).GetChild(2).Find("Canvas/End Body").GetComponent<TextMeshProUGUI>().text);
 
             var dial = GameObject.Find("Status Chart").transform.Find("Dial/Dial Image").GetComponent<SpriteRenderer>();
             Assert.Equal("HIGHEST_BUILDING_SCORE", dial.sprite.name);

@@ -64,6 +64,9 @@ namespace charts{
 
         private void itemExist(CollectionItem item){
             if(!knownFilter.ContainsKey(item)){
+                if(knownFilter.Count <= 0){
+                    clearFrame();
+                }
                 knownFilter.Add(item, Instantiate(filterFrame, filterEventList.transform));
                 knownFilter[item].transform.Find("Canvas Content").transform.Find("Canvas").transform.Find("Image").GetComponent<Image>().sprite = item.filter.sprite;
                 knownFilter[item].transform.Find("Canvas Content").transform.Find("Canvas").transform.Find("Name").GetComponent<LocalizationTextHandler>().setTextByTag(item.filter.longNameTag);
