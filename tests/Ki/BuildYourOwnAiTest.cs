@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Threading;
 using Example;
 using filter;
@@ -57,6 +58,10 @@ namespace Kivi.Tests.Ki
             Assert.Same(chosen.filter.filter, chain[0]);
             Assert.Same(Chosen("LOWEST_BUILDING_SCORE").filter.filter, chain[1]);
             Assert.Equal(5, gameController.GetGame().lastTurn().action.building.score());
+
+            var withoutFilter = new GameObject("Without Filter").AddComponent<CollectionItem>();
+            withoutFilter.Start();
+            Assert.False(withoutFilter.gameObject.activeSelf);
         }
 
         [Fact]
@@ -135,8 +140,11 @@ namespace Kivi.Tests.Ki
             Program.ChooseFilter("SORT_BY_SCORE");
             Program.ChooseFilter("SELECT_LAST_X");
             var settings = OpenSettings("SORT_BY_SCORE", "Default Frame");
+            var played = GameObject.Find("Audio").GetComponent<AudioSource>().played;
+            int before = played.Count;
 
             Press(settings.parent, "Remove Button");
+            Assert.Equal(2, played.Skip(before).Count(clip => clip.name == "click"));
             Host.RunFrames(2);
 
             Assert.False(settings.gameObject.activeSelf);

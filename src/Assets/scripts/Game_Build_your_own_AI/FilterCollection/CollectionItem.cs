@@ -42,6 +42,7 @@ namespace filter
             if (this.filter == null || canvas == null)
             {
                 this.gameObject.SetActive(false);
+                return;
              }
 
             FILTERLIST.Add(this.gameObject);
@@ -165,6 +166,7 @@ namespace filter
 
         public void OnDestroy()
         {
+            FILTERLIST.Remove(this.gameObject);
             filter.filter.unregister(this);
         }
     }

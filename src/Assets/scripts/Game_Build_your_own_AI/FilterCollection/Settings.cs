@@ -40,7 +40,6 @@ namespace filter
             returnButton.onClick.AddListener(closeSettings);
             deleteButton.onClick.RemoveAllListeners();
             deleteButton.onClick.AddListener(deleteFilter);
-            deleteButton.onClick.AddListener(closeSettings);
             openDetails();
         }
 
