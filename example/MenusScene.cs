@@ -65,7 +65,9 @@ namespace Example
             foreach (var part in new[] { "manual", "demo", "presentation" })
             {
                 var button = Button(part + "Button", movement.settingsFrame.transform);
-                button.GetComponent<Button>().colors = new ColorBlock { normalColor = Color.white, selectedColor = new Color(1f, 0.8f, 0f) };
+                var colors = button.GetComponent<Button>().colors;
+                colors.selectedColor = new Color(1f, 0.8f, 0f);
+                button.GetComponent<Button>().colors = colors;
                 Scenes.Set(settings, part + "Button", button);
                 Scenes.Set(settings, part + "Frame", Make(part + "Frame", movement.settingsFrame.transform, false));
             }
