@@ -73,6 +73,8 @@ namespace Kivi.Tests.Ki
             var tooFar = Run(filter, Play((6, 6, 23), (2, 2, 8), (9, 9, 12), (2, 6, 9), (9, 8, 12), (7, 2, 11)));
             Assert.True(filter.ToFarBehind);
             Assert.All(tooFar, t => Assert.Equal(5, Score(t)));
+            Run(filter, new cathedral.Game());
+            Assert.False(filter.ToFarBehind);
         }
 
         [Fact]

@@ -14,6 +14,7 @@ namespace ki
 
         protected override List<PossibleTurn> filter(Game game, List<PossibleTurn> possibleTurns)
         {
+            ToFarBehind = false;
             if (game.getCurrentPlayer() != Color.Blue)
             {
                 var filtered = possibleTurns.FindAll(possibleTurn =>
