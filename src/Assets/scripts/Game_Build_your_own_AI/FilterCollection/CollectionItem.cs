@@ -167,7 +167,7 @@ namespace filter
         public void OnDestroy()
         {
             FILTERLIST.Remove(this.gameObject);
-            filter.filter.unregister(this);
+            if (this.filter != null) filter.filter.unregister(this);
         }
     }
 }
