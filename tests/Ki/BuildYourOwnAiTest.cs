@@ -141,7 +141,7 @@ namespace Kivi.Tests.Ki
             Program.ChooseFilter("SELECT_LAST_X");
             var settings = OpenSettings("SORT_BY_SCORE", "Default Frame");
             var played = GameObject.Find("Audio").GetComponent<AudioSource>().played;
-            int before = played.Count;
+            var before = played.Count;
 
             Press(settings.parent, "Remove Button");
             Assert.Equal(2, played.Skip(before).Count(clip => clip.name == "click"));

@@ -167,7 +167,10 @@ namespace filter
         public void OnDestroy()
         {
             FILTERLIST.Remove(this.gameObject);
-            if (this.filter != null) filter.filter.unregister(this);
+            if (this.filter != null)
+            {
+                filter.filter.unregister(this);
+            }
         }
     }
 }
